@@ -108,10 +108,9 @@ namespace EscapeGame
         protected override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.DarkGray);
-            // With BackToFront, layer depth sets overlap rather than call order. DrawString
-            // without a depth uses 0, which this mode puts in front. PointClamp keeps texels
-            // unfiltered.
-            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone);
+            // Deferred draws in call order, so each layer covers what was drawn before it.
+            // PointClamp keeps texels unfiltered.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.PointClamp, DepthStencilState.Default, RasterizerState.CullNone);
             GM.draw(spriteBatch);
             if (GM.gs == GS.Running || GM.gs == GS.Paused)
             {
