@@ -250,7 +250,7 @@ namespace EscapeGame {
             String temp;
             // Each of the first ten lines must read name:number; the number is parsed as a double
             // and truncated.
-            using (StreamReader sr = new StreamReader("Content\\hiscores.txt")) {
+            using (StreamReader sr = new StreamReader("Content/hiscores.txt")) {
                 temp = "";
                 for (int i = 0; i < 10; i++) {
                     temp = sr.ReadLine();
@@ -273,7 +273,7 @@ namespace EscapeGame {
                     break;
                 }
             }
-            using (StreamWriter outputFile = new StreamWriter("Content\\hiscores.txt")) {
+            using (StreamWriter outputFile = new StreamWriter("Content/hiscores.txt")) {
                 for (int i = 0; i < 10; i++) outputFile.WriteLine(name[i] + ":" + score[i]);
                 outputFile.WriteLine(n + ":" + s);
             }

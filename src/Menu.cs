@@ -63,7 +63,7 @@ namespace EscapeGame
         {
             // The file must have at least 11 lines, each containing ':'. Otherwise ReadLine
             // returns null or p[1] is out of range and this throws.
-            using (StreamReader sr = new StreamReader("Content\\hiscores.txt"))
+            using (StreamReader sr = new StreamReader("Content/hiscores.txt"))
             {
                 string[] p;
                 string s;

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Threading;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -20,6 +21,8 @@ namespace EscapeGame.Tests
         static Func<int, bool> script;
         static int frame;
         static Exception error;
+        static Color[] shot;
+        static bool wantShot;
         static readonly ManualResetEventSlim done = new ManualResetEventSlim();
 
         /// <summary>The running game, started on first use.</summary>
@@ -53,16 +56,21 @@ namespace EscapeGame.Tests
             game = made;
         }
 
-        /// <summary>Runs step each frame until it returns true; fails after maxFrames.</summary>
-        public static void Play(Func<int, bool> step, int maxFrames = 900)
+        /// <summary>
+        /// Runs the steps in the game loop, one after another: each is called once a frame until
+        /// it returns true. Fails after maxFrames frames in all.
+        /// </summary>
+        public static void Play(int maxFrames, params Func<bool>[] steps)
         {
             Start();
+            int at = 0;
             done.Reset();
             frame = 0;
             script = f =>
             {
-                if (f >= maxFrames) throw new TimeoutException("script still running after " + maxFrames + " frames");
-                return step(f);
+                if (f >= maxFrames) throw new TimeoutException("step " + at + " still waiting after " + maxFrames + " frames");
+                while (at < steps.Length && steps[at]()) at++;
+                return at == steps.Length;
             };
             done.Wait();
             if (error != null)
@@ -71,6 +79,50 @@ namespace EscapeGame.Tests
                 error = null;
                 throw new Exception("in the game loop", e);
             }
+        }
+
+        public static void Play(params Func<bool>[] steps) => Play(600, steps);
+
+        /// <summary>A step that presses a key, done once the game sees it down.</summary>
+        public static Func<bool> Down(Keys key) => Send("keydown", key, () => Keyboard.GetState().IsKeyDown(key));
+
+        /// <summary>A step that releases a key, done once the game sees it up.</summary>
+        public static Func<bool> Up(Keys key) => Send("keyup", key, () => Keyboard.GetState().IsKeyUp(key));
+
+        static Func<bool> Send(string what, Keys key, Func<bool> seen)
+        {
+            bool sent = false;
+            return () =>
+            {
+                if (!sent) X(what + " " + key.ToString().ToLowerInvariant());
+                sent = true;
+                return seen();
+            };
+        }
+
+        /// <summary>Steps that click the left mouse button at a point in the game's window.</summary>
+        public static Func<bool>[] Click(int x, int y)
+        {
+            return new Func<bool>[]
+            {
+                () => { Point(x, y); X("mousedown 1"); return true; },
+                () => Mouse.GetState().LeftButton == ButtonState.Pressed,
+                () => { X("mouseup 1"); return true; },
+                () => Mouse.GetState().LeftButton == ButtonState.Released,
+            };
+        }
+
+        /// <summary>A step that waits for the next drawn frame and hands its pixels, row by row, to look.</summary>
+        public static Func<bool> Look(Action<Color[]> look)
+        {
+            bool asked = false;
+            return () =>
+            {
+                if (!asked) wantShot = asked = true;
+                if (wantShot) return false;
+                look(shot);
+                return true;
+            };
         }
 
         /// <summary>Sends input to the X display the way a user's keyboard and mouse would.</summary>
@@ -87,9 +139,17 @@ namespace EscapeGame.Tests
             X("mousemove --sync " + (b.X + x) + " " + (b.Y + y));
         }
 
-        class Runner : GameComponent
+        class Runner : DrawableGameComponent
         {
             public Runner(Game g) : base(g) { }
+
+            public override void Draw(GameTime gt)
+            {
+                if (!wantShot) return;
+                shot = new Color[GraphicsDevice.PresentationParameters.BackBufferWidth * GraphicsDevice.PresentationParameters.BackBufferHeight];
+                GraphicsDevice.GetBackBufferData(shot);
+                wantShot = false;
+            }
 
             public override void Update(GameTime gt)
             {

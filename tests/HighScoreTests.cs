@@ -1,0 +1,60 @@
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static EscapeGame.Tests.TheGame;
+
+namespace EscapeGame.Tests
+{
+    public class HighScoreTests
+    {
+        const string File = "Content/hiscores.txt";
+
+        static void Table(params string[] lines) => System.IO.File.WriteAllLines(File, lines);
+
+        static string[] KnownTable() => new[] { "AAA:900", "BBB:800", "CCC:700", "DDD:600", "EEE:500", "FFF:400", "GGG:300", "HHH:200", "III:100", "JJJ:50", "ZZZ:10" };
+
+        [Fact]
+        public void TheMiddleMenuButtonShowsAndHidesTheTableReadFromTheFile()
+        {
+            Table(KnownTable());
+            bool shown = false;
+            Play(new System.Func<bool>[] { () => { GM.resetVars(); Menu.drawScores = false; return true; } }
+                .Concat(Click(400, 360))
+                .Append(() => { shown = Menu.drawScores; return true; })
+                .Concat(Click(400, 360)).ToArray());
+            Assert.True(shown);
+            Assert.False(Menu.drawScores);
+            Assert.Equal("AAA", Menu.scores[0, 0]);
+            Assert.Equal("50", Menu.scores[1, 9]);
+            Assert.Equal("ZZZ", Menu.scores[0, 10]);
+            Assert.Equal("10", Menu.scores[1, 10]);
+        }
+
+        [Fact]
+        public void AfterDeathThreeLettersAndSpaceSaveTheScoreInItsRankedPlace()
+        {
+            Table(KnownTable());
+            Play(900,
+                () => { Point(400, 100); GM.resetVars(); GM.gs = GS.Running; GM.voidsize = 1; GM.score = 650; GM.player.isAlive = false; return true; },
+                () => GM.deathtime >= 2,
+                Down(Keys.X), Up(Keys.X), Down(Keys.Y), Up(Keys.Y), Down(Keys.Z), Up(Keys.Z),
+                () => GM.chr == 3 && GM.name == "XYZ",
+                Down(Keys.Space), Up(Keys.Space),
+                () => GM.gs == GS.Menu);
+            Assert.True(Menu.drawScores);
+            Assert.Equal(new[] { "AAA:900", "BBB:800", "CCC:700", "XYZ:650", "DDD:600", "EEE:500", "FFF:400", "GGG:300", "HHH:200", "III:100", "XYZ:650" },
+                System.IO.File.ReadAllLines(File));
+        }
+
+        [Fact]
+        public void AScoreNoHigherThanTheTenthIsOnlyTheLastAttempt()
+        {
+            Table(KnownTable());
+            Play(() => { GM.insertScore("LOW", 50); return true; });
+            string[] lines = System.IO.File.ReadAllLines(File);
+            Assert.Equal(KnownTable().Take(10), lines.Take(10));
+            Assert.Equal("LOW:50", lines[10]);
+        }
+    }
+}
