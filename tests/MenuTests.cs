@@ -22,18 +22,17 @@ namespace EscapeGame.Tests
         [Fact]
         public void TheRightButtonClosesTheGame()
         {
-            // A second game, started as a user would, while this process's game is paused and
-            // so deaf to the mouse.
-            Play(() => { GM.resetVars(); GM.gs = GS.Paused; return true; });
+            // A second game, started as a user would; this process's game waits between scripts.
             using (Process other = Process.Start(new ProcessStartInfo("dotnet", "EscapeGame.dll") { WorkingDirectory = AppContext.BaseDirectory }))
             {
                 Process find = Process.Start(new ProcessStartInfo("xdotool", "search --sync --onlyvisible --pid " + other.Id) { RedirectStandardOutput = true });
                 string window = find.StandardOutput.ReadLine();
                 find.WaitForExit();
-                X("mousemove --window " + window + " --sync 658 362 mousedown 1 sleep 0.3 mouseup 1");
+                X("mousemove --window " + window + " 658 362 mousedown 1 sleep 0.3 mouseup 1");
                 bool closed = other.WaitForExit(20000);
                 if (!closed) other.Kill();
                 Assert.True(closed);
+                Assert.Equal(0, other.ExitCode);
             }
         }
 

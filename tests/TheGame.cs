@@ -12,7 +12,8 @@ namespace EscapeGame.Tests
     /// <summary>
     /// The one Game1 a test process can have (MonoGame starts its sound only once), run on its own
     /// thread in the real game loop, so that keys sent by xdotool reach it. Each test hands it a
-    /// script that runs once a frame, right after GM.update.
+    /// script that runs once a frame, right after GM.update; between scripts the loop waits, so
+    /// the test reads the state as the script left it.
     /// </summary>
     public static class TheGame
     {
@@ -24,6 +25,7 @@ namespace EscapeGame.Tests
         static Color[] shot;
         static bool wantShot;
         static readonly ManualResetEventSlim done = new ManualResetEventSlim();
+        static readonly SemaphoreSlim go = new SemaphoreSlim(0);
 
         /// <summary>The running game, started on first use.</summary>
         public static Game1 Game { get { Start(); return game; } }
@@ -72,6 +74,7 @@ namespace EscapeGame.Tests
                 while (at < steps.Length && steps[at]()) at++;
                 return at == steps.Length;
             };
+            go.Release();
             done.Wait();
             if (error != null)
             {
@@ -82,6 +85,40 @@ namespace EscapeGame.Tests
         }
 
         public static void Play(params Func<bool>[] steps) => Play(600, steps);
+
+        /// <summary>A step that does something once.</summary>
+        public static Func<bool> Do(Action a) => () => { a(); return true; };
+
+        /// <summary>A step that waits the given number of frames.</summary>
+        public static Func<bool> After(int frames)
+        {
+            int left = frames;
+            return () => left-- <= 0;
+        }
+
+        /// <summary>
+        /// A step that starts a run as skipping the intro leaves it (the player at x 344, the void
+        /// grown), with GM.rand seeded and the pointer resting in the window.
+        /// </summary>
+        public static Func<bool> Running() => Do(() =>
+        {
+            Point(400, 100);
+            GM.resetVars();
+            GM.rand = new Random(1);
+            GM.gs = GS.Running;
+            GM.titlee.radius = -1;
+            GM.voidsize = 1;
+            GM.player.pos.X = 344;
+        });
+
+        /// <summary>The grid column a tile stands in now, after the shifts since it was placed.</summary>
+        public static int ColumnOf(Tile t)
+        {
+            for (int x = 0; x < 44; x++)
+                for (int y = 0; y < 15; y++)
+                    if (GM.level.tiles[x, y] == t) return x;
+            return -1;
+        }
 
         /// <summary>A step that presses a key, done once the game sees it down.</summary>
         public static Func<bool> Down(Keys key) => Send("keydown", key, () => Keyboard.GetState().IsKeyDown(key));
@@ -132,11 +169,12 @@ namespace EscapeGame.Tests
             p.WaitForExit();
         }
 
-        /// <summary>Moves the pointer to a point in the game's window.</summary>
+        /// <summary>Moves the pointer to a point in the game's window, and the keyboard's focus to it.</summary>
         public static void Point(int x, int y)
         {
             Rectangle b = Game.Window.ClientBounds;
-            X("mousemove --sync " + (b.X + x) + " " + (b.Y + y));
+            X("mousemove " + (b.X + x) + " " + (b.Y + y));
+            X("search --all --onlyvisible --pid " + Environment.ProcessId + " --name . windowfocus");
         }
 
         class Runner : DrawableGameComponent
@@ -153,7 +191,7 @@ namespace EscapeGame.Tests
 
             public override void Update(GameTime gt)
             {
-                if (script == null) return;
+                if (script == null) go.Wait();
                 bool finished;
                 try { finished = script(frame++); }
                 catch (Exception e) { error = e; finished = true; }
@@ -161,6 +199,7 @@ namespace EscapeGame.Tests
                 {
                     script = null;
                     done.Set();
+                    go.Wait();
                 }
             }
         }

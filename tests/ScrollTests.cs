@@ -1,0 +1,42 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static EscapeGame.Tests.TheGame;
+
+namespace EscapeGame.Tests
+{
+    public class ScrollTests
+    {
+        [Fact]
+        public void EachThirtyTwoPixelsShiftTheGridPayAndEighthEmptyColumnGrowsAPlatform()
+        {
+            var cam = new List<int>();
+            Enemy enemy = null;
+            float enemyBefore = 0, landBefore = 0;
+            bool column43Empty = true;
+            Play(Running(),
+                Do(() => { GM.player.pos.X = 480; GM.addEnemy(1, 20, 4); enemy = GM.enemies[0]; }),
+                () => { cam.Add(GM.level.camOff); enemyBefore = enemy.pos.X; landBefore = GM.player.landpos.X; return GM.level.camOff == 31; },
+                After(1));
+            Assert.Equal(Enumerable.Range(cam[0], cam.Count), cam);
+            Assert.Equal(0, GM.level.camOff);
+            Assert.Equal(1, GM.level.levelOff);
+            Assert.Equal(100, GM.score);
+            Assert.Equal(448, GM.player.pos.X);
+            Assert.Equal(landBefore - 32, GM.player.landpos.X);
+            Assert.InRange(enemy.pos.X - enemyBefore, -34, -30);
+
+            var fast = new List<int>();
+            Play(Do(() => GM.score = 300000),
+                () => { fast.Add(GM.level.camOff); column43Empty &= Enumerable.Range(0, 15).All(y => GM.level.tiles[43, y].id == -1); return GM.level.levelOff == 7; },
+                () => GM.level.levelOff == 8);
+            Assert.True(column43Empty);
+            Assert.Contains(Enumerable.Range(6, 9), y => GM.level.tiles[43, y].id == 2);
+            Assert.Equal(300000 + 700, GM.score);
+            Assert.All(fast.Skip(1).Zip(fast), p => Assert.Equal(4, (p.First - p.Second + 32) % 32));
+
+            Play(Do(() => GM.player.isBeingSuckedIntoTheBlackHoleOfDoom = true), () => GM.level.levelOff == 9);
+            Assert.Equal(300700, GM.score);
+        }
+    }
+}
