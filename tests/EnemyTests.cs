@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using static EscapeGame.Tests.TheGame;
+
+namespace EscapeGame.Tests
+{
+    public class EnemyTests
+    {
+        [Fact]
+        public void GroundEnemiesTurnAtALedgeAndAWallAndSkyEnemiesAfterTheirPatrol()
+        {
+            Tile floorEnd = null;
+            EnemySky sky = null;
+            var ground = new List<float>();
+            var skyTurns = new List<int>();
+            int frame = 0;
+            Play(Running(), Do(() =>
+            {
+                // A floor from column 14 to 18, a gap at 13 and a wall at 19.
+                for (int y = 9; y < 15; y++) GM.level.tiles[13, y] = new Tile(-1, TT.Air);
+                floorEnd = GM.level.tiles[14, 9];
+                GM.level.tiles[19, 8] = new Tile(6, TT.Solid);
+                GM.addEnemy(0, 16, 8);
+                GM.addEnemy(1, 20, 3);
+                sky = (EnemySky)GM.enemies[1];
+            }), () =>
+            {
+                ground.Add(GM.enemies[0].pos.X - 32 * ColumnOf(floorEnd));
+                if ((sky.vel.X > 0) != (skyTurns.Count % 2 == 1)) skyTurns.Add(frame);
+                return ++frame == 250;
+            });
+            Assert.Equal(-32, ground.Min());
+            Assert.Equal(128, ground.Max());
+            Assert.True(ground.IndexOf(-32) < ground.IndexOf(128));
+            Assert.Equal(new[] { 16 * sky.maxdistance, 32 * sky.maxdistance }, skyTurns.Take(2));
+        }
+
+        [Fact]
+        public void LandingOnAnEnemySendsItIntoTheVoidForPointsAndASideHitHurtsUntilThePowerUpIsLost()
+        {
+            Enemy stomped = null, other = null;
+            int paid = 0;
+            float bounce = 0, knockX = 0, knockY = 0;
+            PS hit = PS.Standing;
+            int mustacheAfter = -1;
+            Play(Running(), () => GM.player.isOnGround,
+                Do(() =>
+                {
+                    GM.addEnemy(0, 16, 8);
+                    stomped = GM.enemies[0];
+                    GM.player.pos = new Microsoft.Xna.Framework.Vector2(512, 216);
+                    GM.player.vel.Y = 4;
+                    GM.player.isOnGround = false;
+                }),
+                () => stomped.isBeingSuckedIntoTheBlackHoleOfDoom,
+                Do(() => { paid = GM.score - 100 * GM.level.levelOff; bounce = GM.player.vel.Y; }),
+                () => !GM.enemies.Contains(stomped) && GM.player.isOnGround,
+                Do(() =>
+                {
+                    GM.player.mustache = 2;
+                    GM.player.flipped = false;
+                    GM.addEnemy(0, 16, 8);
+                    other = GM.enemies[0];
+                    GM.player.pos.X = other.pos.X - 24;
+                }),
+                () => GM.player.ps == PS.Hurt,
+                Do(() => { hit = GM.player.ps; knockX = GM.player.vel.X; knockY = GM.player.vel.Y; }),
+                () => GM.player.ps != PS.Hurt,
+                Do(() => mustacheAfter = GM.player.mustache));
+            Assert.Equal(5000, paid);
+            Assert.Equal(-5, bounce);
+            Assert.Equal(-5, knockX);
+            Assert.Equal(-5, knockY);
+            Assert.Equal(0, mustacheAfter);
+        }
+    }
+}
