@@ -75,5 +75,22 @@ namespace EscapeGame.Tests
             Assert.Equal(-5, knockY);
             Assert.Equal(0, mustacheAfter);
         }
+    
+        [Fact]
+        public void EnemiesSwallowedInTheSameFrameAreAllRemovedAndNoOther()
+        {
+            Enemy kept = null;
+            Play(Running(), Do(() =>
+            {
+                for (int i = 0; i < 3; i++) GM.addEnemy(0, 12 + 2 * i, 8);
+                kept = GM.enemies[1];
+                foreach (Enemy e in new[] { GM.enemies[0], GM.enemies[2] })
+                {
+                    e.isBeingSuckedIntoTheBlackHoleOfDoom = e.isRotating = true;
+                    e.radius = 0.001f;
+                }
+            }), After(1));
+            Assert.Equal(new[] { kept }, GM.enemies);
+        }
     }
 }

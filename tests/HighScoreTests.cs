@@ -38,6 +38,7 @@ namespace EscapeGame.Tests
             Play(900,
                 () => { Point(400, 100); GM.resetVars(); GM.gs = GS.Running; GM.voidsize = 1; GM.score = 650; GM.player.isAlive = false; return true; },
                 () => GM.deathtime >= 2,
+                Down(Keys.Space), Up(Keys.Space),
                 Down(Keys.X), Up(Keys.X), Down(Keys.Y), Up(Keys.Y), Down(Keys.Z), Up(Keys.Z),
                 () => GM.chr == 3 && GM.name == "XYZ",
                 Down(Keys.Space), Up(Keys.Space),

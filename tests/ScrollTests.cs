@@ -27,16 +27,39 @@ namespace EscapeGame.Tests
             Assert.InRange(enemy.pos.X - enemyBefore, -34, -30);
 
             var fast = new List<int>();
-            Play(Do(() => GM.score = 300000),
+            Play(Do(() => GM.score = 1000000),
                 () => { fast.Add(GM.level.camOff); column43Empty &= Enumerable.Range(0, 15).All(y => GM.level.tiles[43, y].id == -1); return GM.level.levelOff == 7; },
                 () => GM.level.levelOff == 8);
             Assert.True(column43Empty);
             Assert.Contains(Enumerable.Range(6, 9), y => GM.level.tiles[43, y].id == 2);
-            Assert.Equal(300000 + 700, GM.score);
+            Assert.Equal(1000700, GM.score);
             Assert.All(fast.Skip(1).Zip(fast), p => Assert.Equal(4, (p.First - p.Second + 32) % 32));
 
             Play(Do(() => GM.player.isBeingSuckedIntoTheBlackHoleOfDoom = true), () => GM.level.levelOff == 9);
-            Assert.Equal(300700, GM.score);
+            Assert.Equal(1000700, GM.score);
+        }
+    
+        [Fact]
+        public void ThePlayerOutrunningTheScreenSnapsTheCameraToKeepHim500PixelsIn()
+        {
+            Play(Running(), () => GM.player.isOnGround, Do(() => GM.player.pos.X = GM.level.camOff + 640), After(1));
+            Assert.Equal(500, GM.player.pos.X - GM.level.camOff);
+        }
+
+        [Fact]
+        public void APlatformMoreThanThreeRowsAboveTheLastGetsAStaircase()
+        {
+            int height = -1, leftEnd = -1;
+            Play(Running(), Do(() => { GM.level.previousHeight = 14; GM.level.emptyColumns = 7; }),
+                () => GM.level.levelOff == 1,
+                Do(() =>
+                {
+                    height = Enumerable.Range(0, 15).First(y => GM.level.tiles[43, y].id == 2);
+                    leftEnd = Enumerable.Range(0, 43).Last(x => GM.level.tiles[x, height].id == 1);
+                }));
+            Assert.InRange(height, 6, 10);
+            for (int i = 1; height + 2 * i <= 14; i++)
+                Assert.Contains(GM.level.tiles[leftEnd - 1 - i, height + 2 * i].id, new[] { 1, 10, 11, 12, 13, 14, 15 });
         }
     }
 }

@@ -21,7 +21,7 @@ namespace EscapeGame.Tests
         static GS firstState;
         static Func<int, bool> script;
         static int frame;
-        static Exception error;
+        static Exception error, crashed;
         static Color[] shot;
         static bool wantShot;
         static readonly ManualResetEventSlim done = new ManualResetEventSlim();
@@ -49,7 +49,13 @@ namespace EscapeGame.Tests
                 }
                 catch (Exception e) { error = e; }
                 ready.Set();
-                if (error == null) made.Run();
+                if (error != null) return;
+                try { made.Run(); }
+                catch (Exception e)
+                {
+                    error = crashed = e;
+                    done.Set();
+                }
             });
             thread.IsBackground = true;
             thread.Start();
@@ -65,6 +71,7 @@ namespace EscapeGame.Tests
         public static void Play(int maxFrames, params Func<bool>[] steps)
         {
             Start();
+            if (crashed != null) throw new Exception("the game loop stopped earlier", crashed);
             int at = 0;
             done.Reset();
             frame = 0;

@@ -29,12 +29,13 @@ namespace EscapeGame.Tests
             bool pulled = false;
             float radius = 1, fellTo = 0;
             double deathtime = 0;
+            int scrolled = 0;
             Play(Running(), () => GM.player.isOnGround,
                 Do(() => GM.player.pos.X = 120),
                 () => { pulled |= GM.player.isBeingSuckedIntoTheBlackHoleOfDoom && GM.player.isAlive; return !GM.player.isAlive; },
-                Do(() => radius = GM.player.radius),
+                Do(() => { radius = GM.player.radius; scrolled = GM.level.camOff + 32 * GM.level.levelOff; }),
                 After(10),
-                Do(() => deathtime = GM.deathtime),
+                Do(() => { deathtime = GM.deathtime; scrolled = GM.level.camOff + 32 * GM.level.levelOff - scrolled; }),
                 Running(), () => GM.player.isOnGround,
                 Do(() => { for (int x = 0; x < 44; x++) GM.level.tiles[x, 9] = new Tile(-1, TT.Air); }),
                 () => !GM.player.isAlive,
@@ -42,6 +43,7 @@ namespace EscapeGame.Tests
             Assert.True(pulled);
             Assert.True(radius <= 0);
             Assert.True(deathtime > 0);
+            Assert.Equal(40, scrolled);
             Assert.True(Menu.drawScores);
             Assert.True(fellTo > 480);
             Assert.False(GM.player.isBeingSuckedIntoTheBlackHoleOfDoom);
