@@ -8,9 +8,9 @@ namespace EscapeGame.Tests
 {
     public class HighScoreTests
     {
-        const string File = "Content/hiscores.txt";
+        const string Scores = "Content/hiscores.txt";
 
-        static void Table(params string[] lines) => System.IO.File.WriteAllLines(File, lines);
+        static void Table(params string[] lines) => File.WriteAllLines(Scores, lines);
 
         static string[] KnownTable() => new[] { "AAA:900", "BBB:800", "CCC:700", "DDD:600", "EEE:500", "FFF:400", "GGG:300", "HHH:200", "III:100", "JJJ:50", "ZZZ:10" };
 
@@ -19,9 +19,9 @@ namespace EscapeGame.Tests
         {
             Table(KnownTable());
             bool shown = false;
-            Play(new System.Func<bool>[] { () => { GM.resetVars(); Menu.drawScores = false; return true; } }
+            Play(new[] { Do(() => { GM.resetVars(); Menu.drawScores = false; }) }
                 .Concat(Click(400, 360))
-                .Append(() => { shown = Menu.drawScores; return true; })
+                .Append(Do(() => shown = Menu.drawScores))
                 .Concat(Click(400, 360)).ToArray());
             Assert.True(shown);
             Assert.False(Menu.drawScores);
@@ -36,7 +36,8 @@ namespace EscapeGame.Tests
         {
             Table(KnownTable());
             Play(900,
-                () => { Point(400, 100); GM.resetVars(); GM.gs = GS.Running; GM.voidsize = 1; GM.score = 650; GM.player.isAlive = false; return true; },
+                Running(),
+                Do(() => { GM.score = 650; GM.player.isAlive = false; }),
                 () => GM.deathtime >= 2,
                 Down(Keys.Space), Up(Keys.Space),
                 Down(Keys.X), Up(Keys.X), Down(Keys.Y), Up(Keys.Y), Down(Keys.Z), Up(Keys.Z),
@@ -45,15 +46,15 @@ namespace EscapeGame.Tests
                 () => GM.gs == GS.Menu);
             Assert.True(Menu.drawScores);
             Assert.Equal(new[] { "AAA:900", "BBB:800", "CCC:700", "XYZ:650", "DDD:600", "EEE:500", "FFF:400", "GGG:300", "HHH:200", "III:100", "XYZ:650" },
-                System.IO.File.ReadAllLines(File));
+                File.ReadAllLines(Scores));
         }
 
         [Fact]
         public void AScoreNoHigherThanTheTenthIsOnlyTheLastAttempt()
         {
             Table(KnownTable());
-            Play(() => { GM.insertScore("LOW", 50); return true; });
-            string[] lines = System.IO.File.ReadAllLines(File);
+            Play(Do(() => GM.insertScore("LOW", 50)));
+            string[] lines = File.ReadAllLines(Scores);
             Assert.Equal(KnownTable().Take(10), lines.Take(10));
             Assert.Equal("LOW:50", lines[10]);
         }

@@ -10,7 +10,7 @@ namespace EscapeGame.Tests
 {
     public class MenuTests
     {
-        static Func<bool> OnTheMenu() => () => { Point(400, 100); GM.resetVars(); Menu.drawScores = false; return true; };
+        static Func<bool> OnTheMenu() => Do(() => { Point(400, 100); GM.resetVars(); Menu.drawScores = false; });
 
         [Fact]
         public void TheLeftButtonOrSpaceStartsTheIntro()
