@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -50,7 +51,9 @@ namespace EscapeGame.Tests
         public void APlatformMoreThanThreeRowsAboveTheLastGetsAStaircase()
         {
             int height = -1, leftEnd = -1;
-            Play(Running(), Do(() => { GM.level.previousHeight = 14; GM.level.emptyColumns = 7; }),
+            // Seeded one frame before the shift that generates, so no other draw from GM.rand comes between.
+            Play(Running(), () => GM.player.isOnGround,
+                Do(() => { GM.rand = new Random(1); GM.level.camOff = 31; GM.level.levelOff = 0; GM.level.previousHeight = 14; GM.level.emptyColumns = 7; }),
                 () => GM.level.levelOff == 1,
                 Do(() =>
                 {

@@ -19,7 +19,7 @@ namespace EscapeGame.Tests
     {
         static Game1 game;
         static GS firstState;
-        static Func<int, bool> script;
+        static Func<int, bool> script, next;
         static int frame;
         static Exception error, crashed;
         static Color[] shot;
@@ -75,7 +75,7 @@ namespace EscapeGame.Tests
             int at = 0;
             done.Reset();
             frame = 0;
-            script = f =>
+            next = f =>
             {
                 if (f >= maxFrames) throw new TimeoutException("step " + at + " still waiting after " + maxFrames + " frames");
                 while (at < steps.Length && steps[at]()) at++;
@@ -198,7 +198,11 @@ namespace EscapeGame.Tests
 
             public override void Update(GameTime gt)
             {
-                if (script == null) go.Wait();
+                if (script == null)
+                {
+                    go.Wait();
+                    script = next;
+                }
                 bool finished;
                 try { finished = script(frame++); }
                 catch (Exception e) { error = e; finished = true; }
@@ -207,6 +211,7 @@ namespace EscapeGame.Tests
                     script = null;
                     done.Set();
                     go.Wait();
+                    script = next;
                 }
             }
         }
