@@ -43,7 +43,6 @@ namespace EscapeGame.Tests
             Enemy stomped = null, other = null;
             int paid = 0;
             float bounce = 0, knockX = 0, knockY = 0;
-            PS hit = PS.Standing;
             int mustacheAfter = -1;
             Play(Running(), () => GM.player.isOnGround,
                 Do(() =>
@@ -62,11 +61,11 @@ namespace EscapeGame.Tests
                     GM.player.mustache = 2;
                     GM.player.flipped = false;
                     GM.addEnemy(0, 16, 8);
-                    other = GM.enemies[0];
+                    other = GM.enemies[GM.enemies.Count - 1];
                     GM.player.pos.X = other.pos.X - 24;
                 }),
                 () => GM.player.ps == PS.Hurt,
-                Do(() => { hit = GM.player.ps; knockX = GM.player.vel.X; knockY = GM.player.vel.Y; }),
+                Do(() => { knockX = GM.player.vel.X; knockY = GM.player.vel.Y; }),
                 () => GM.player.ps != PS.Hurt,
                 Do(() => mustacheAfter = GM.player.mustache));
             Assert.Equal(5000, paid);
