@@ -51,7 +51,7 @@ namespace EscapeGame.Tests
         public void LosingTheGroundUnderfootStartsAFallThatCountsAsTheJump()
         {
             Play(Running(), () => GM.player.isOnGround,
-                Do(() => { for (int x = 0; x < 44; x++) GM.level.tiles[x, 9] = new Tile(-1, TT.Air); }),
+                NoFloor(),
                 After(5));
             Assert.False(GM.player.isOnGround);
             Assert.Equal(1, GM.player.jumps);

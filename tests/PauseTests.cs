@@ -7,7 +7,7 @@ namespace EscapeGame.Tests
     public class PauseTests
     {
         /// <summary>How far the world has gone: the scroll, and the void's particles turning 3 degrees a frame.</summary>
-        static double World() => GM.level.camOff + 32 * GM.level.levelOff + GM.voidParticles[0, 0];
+        static double World() => Scrolled() + GM.voidParticles[0, 0];
 
         [Fact]
         public void PTogglesOncePerPressAndQStepsTheWorldWhilePaused()

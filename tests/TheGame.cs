@@ -118,6 +118,15 @@ namespace EscapeGame.Tests
             GM.player.pos.X = 344;
         });
 
+        /// <summary>How far the level has scrolled since the run began, in pixels.</summary>
+        public static int Scrolled() => GM.level.camOff + 32 * GM.level.levelOff;
+
+        /// <summary>A step that takes away the floor row under the standing player.</summary>
+        public static Func<bool> NoFloor() => Do(() =>
+        {
+            for (int x = 0; x < 44; x++) GM.level.tiles[x, 9] = new Tile(-1, TT.Air);
+        });
+
         /// <summary>The grid column a tile stands in now, after the shifts since it was placed.</summary>
         public static int ColumnOf(Tile t)
         {

@@ -33,11 +33,11 @@ namespace EscapeGame.Tests
             Play(Running(), () => GM.player.isOnGround,
                 Do(() => GM.player.pos.X = 120),
                 () => { pulled |= GM.player.isBeingSuckedIntoTheBlackHoleOfDoom && GM.player.isAlive; return !GM.player.isAlive; },
-                Do(() => { radius = GM.player.radius; scrolled = GM.level.camOff + 32 * GM.level.levelOff; }),
+                Do(() => { radius = GM.player.radius; scrolled = Scrolled(); }),
                 After(10),
-                Do(() => { deathtime = GM.deathtime; scrolled = GM.level.camOff + 32 * GM.level.levelOff - scrolled; }),
+                Do(() => { deathtime = GM.deathtime; scrolled = Scrolled() - scrolled; }),
                 Running(), () => GM.player.isOnGround,
-                Do(() => { for (int x = 0; x < 44; x++) GM.level.tiles[x, 9] = new Tile(-1, TT.Air); }),
+                NoFloor(),
                 () => !GM.player.isAlive,
                 Do(() => fellTo = GM.player.pos.Y));
             Assert.True(pulled);
