@@ -177,7 +177,7 @@ namespace EscapeGame
             friction = 1.2f;
             if (!isOnGround)
                 friction = 1.005f;
-            if (vel.X > maxspeed)
+            if (Math.Abs(vel.X) > maxspeed)
                 friction = 1.02f;
             vel.X /= friction;
             if (Math.Abs(vel.X) < 0.5)

@@ -57,5 +57,18 @@ namespace EscapeGame.Tests
             Assert.Equal(5, manyJumps);
             Assert.Equal(6, lowJump);
         }
+
+        [Fact]
+        public void ADashToTheLeftSlowsAsADashToTheRightDoes()
+        {
+            float right = 0, left = 0;
+            Func<bool>[] Dash(Action<float> speed) => new[] { () => GM.player.isOnGround,
+                Do(() => { GM.player.mustache = 3; GM.player.pos.X = 480; }),
+                Down(Keys.Space), Up(Keys.Space), Down(Keys.Space), After(20), Do(() => speed(GM.player.vel.X)), Up(Keys.Space) };
+            Play(new[] { Running() }.Concat(Dash(v => right = v))
+                .Concat(new[] { Running(), Down(Keys.A), Up(Keys.A) }).Concat(Dash(v => left = v)).ToArray());
+            Assert.InRange(right, 5, 9);
+            Assert.Equal(right, -left);
+        }
     }
 }
