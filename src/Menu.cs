@@ -102,9 +102,13 @@ namespace EscapeGame
         {
             for (int i = 0; i < 3; i++)
             {
-                // Space starts the game from any button, since this check ignores hover.
+                // Space starts the game from any button, since this check ignores hover; the
+                // hovered button is then not clicked as well.
                 if (buttons[i].which == 0 && buttons[i].that == 1 || Keyboard.GetState().IsKeyDown(Keys.Space))
+                {
                     GM.gs = GS.Title;
+                    return;
+                }
                 if (buttons[i].which == 1 && buttons[i].that == 1)
                 {
                     // The scores are re-read every time the view is switched, including when it is
