@@ -38,7 +38,7 @@ namespace EscapeGame {
                 // Parallax layers move at different fractions of the camera step; 1200 matches the
                 // width at which drawBG tiles each layer a second time, so wrapping to 0 is
                 // seamless.
-                GM.bgOff[0] += cam2/2;
+                GM.bgOff[0] += cam2/2f;
                 for (int i = 0; i < 4; i++) {
                     if (GM.bgOff[i] >= 1200) GM.bgOff[i] = 0;
                 }
@@ -286,9 +286,9 @@ namespace EscapeGame {
                         if (dtiles[x, y].pos.X < 32) dtiles[x, y].scale = 0;
                     }
                     else if (GM.voidsize>0.33) {
-                        // While running, tiles near the left edge wait half as long before flying
-                        // off.
-                        if (GM.gs == GS.Running && dtiles[x, y].pos.X < 128) dtiles[x, y].delay /= 2;
+                        // While running, tiles near the left edge count down twice as fast, so they
+                        // wait half as long before flying off.
+                        if (GM.gs == GS.Running && dtiles[x, y].pos.X < 128) dtiles[x, y].delay--;
                         // Tiles still waiting follow the camera so they stay lined up with the
                         // grid.
                         dtiles[x, y].pos.X -= camOff;
