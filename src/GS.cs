@@ -4,11 +4,11 @@ using Microsoft.Xna.Framework.Input;
 
 namespace EscapeGame
 {
+    /// <summary>
+    /// Game state; physics runs only in Running, and Title lets enemies walk freely.
+    /// </summary>
     public enum GS
     {
-        /// <summary>
-        /// Game state; physics runs only in Running, and Title lets enemies walk freely.
-        /// </summary>
         Menu, Title, Running, Paused
     }
 }

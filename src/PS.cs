@@ -3,11 +3,11 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace EscapeGame
 {
+    /// <summary>
+    /// Player animation states; Hurt blocks input and state changes until it runs out.
+    /// </summary>
     public enum PS
     {
-        /// <summary>
-        /// Player animation states; Hurt blocks input and state changes until it runs out.
-        /// </summary>
         Standing, Running, Jumping, Falling, Hurt, Dashing
     }
 }

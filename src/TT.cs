@@ -5,9 +5,6 @@ namespace EscapeGame
 {
     public enum TT //tile types
     {
-        /// <summary>
-        /// Tile types, given in the order they are declared.
-        /// </summary>
         Air, Solid, Platform, Mustache
     }
 }
