@@ -34,8 +34,8 @@ namespace EscapeGame {
         public static Song Music;
         public static Boolean startMusic;
         public static SoundEffectInstance death,step,hit;
-        public static void init(Game1 gmae) {
-            Menu.init(gmae);
+        public static void init(Game1 game) {
+            Menu.init(game);
             player = new Player();
             level = new Level();
             blackhole = new Sprite(Game1.blackhole, 128, 800, 5, 8, 0, 0);

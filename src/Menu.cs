@@ -14,9 +14,9 @@ namespace EscapeGame
         public static bool drawScores;
         public static MouseState[] buttonPress;
         public static string[,] scores;
-        public static void init(Game1 gmae)
+        public static void init(Game1 game)
         {
-            game = gmae;
+            Menu.game = game;
             drawScores = false;
             // Rows 0 to 9 are the high-score table and row 10 is the last attempt; row 0 holds the
             // text before ':' and row 1 the text after.
