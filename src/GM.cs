@@ -10,7 +10,7 @@ using System.IO;
 
 namespace EscapeGame {
     public class GM {
-        public static bool titleeHasScreamed = false;
+        public static bool titleEnemyHasScreamed = false;
         public static String name = "";
         public static double titletime = 3;
         public static double deathtime = 0;
@@ -30,7 +30,7 @@ namespace EscapeGame {
         public static KeyboardInput ki = new KeyboardInput();
         public static Player player;
         public static Level level;
-        public static EnemyGround titlee;
+        public static EnemyGround titleEnemy;
         public static Song Music;
         public static Boolean startMusic;
         public static SoundEffectInstance death,step,hit;
@@ -40,7 +40,7 @@ namespace EscapeGame {
             level = new Level();
             blackhole = new Sprite(Game1.blackhole, 128, 800, 5, 8, 0, 0);
             voidParticles = new double[20, 2];
-            titlee = new EnemyGround(-40,256);
+            titleEnemy = new EnemyGround(-40,256);
             for (int i=0; i<voidParticles.GetLength(0); i++) {
                 voidParticles[i, 0] = rand.Next(360);
                 voidParticles[i, 1] = rand.Next(200,1000)/1000.0;
@@ -63,11 +63,11 @@ namespace EscapeGame {
             }
             if (gs == GS.Title) {
                 updateTitle();
-                if (titlee.radius >= 0) {
+                if (titleEnemy.radius >= 0) {
                     // The title enemy falls once it is being pulled into the void after 13 seconds
                     // of the intro.
-                    if (titlee.isBeingSuckedIntoTheBlackHoleOfDoom && titletime>13) titlee.vel.Y = 5;
-                    titlee.update(gt);
+                    if (titleEnemy.isBeingSuckedIntoTheBlackHoleOfDoom && titletime>13) titleEnemy.vel.Y = 5;
+                    titleEnemy.update(gt);
                 }
                 titletime+=gt.ElapsedGameTime.TotalSeconds;
             }
@@ -137,7 +137,7 @@ namespace EscapeGame {
                 sb.Draw(Game1.gameover, Vector2.Zero, Color.White);
                 if (deathtime>=2) Menu.draw(sb,(int)((deathtime-2)*255));
             }
-            if (gs == GS.Title && titlee.radius >= 0) titlee.draw(sb);
+            if (gs == GS.Title && titleEnemy.radius >= 0) titleEnemy.draw(sb);
             if (gs == GS.Menu) Menu.draw(sb, 255);
         }
         public static void drawBG(SpriteBatch sb) {
@@ -181,9 +181,9 @@ namespace EscapeGame {
                 player.vel.X = -2;
             }
             if (titletime > 6 && titletime <= 7) {
-                titlee.vel.X = 2;
+                titleEnemy.vel.X = 2;
             }
-            else titlee.vel.X = 0;
+            else titleEnemy.vel.X = 0;
             if (titletime > 12 && titletime <= 13) {
                 voidsize = (float)titletime - 12;
                 if (startMusic) {
@@ -194,9 +194,9 @@ namespace EscapeGame {
                     startMusic = false;
                 }
             }
-            if (titletime > 13.25 && !titleeHasScreamed) {
+            if (titletime > 13.25 && !titleEnemyHasScreamed) {
                 playDeathQuote(0);
-                titleeHasScreamed = true;
+                titleEnemyHasScreamed = true;
             }
             if (titletime > 16) {
                 player.flipped = false;
@@ -214,7 +214,7 @@ namespace EscapeGame {
                 player.vel.X = 5;
                 player.pos.X = 344;
                 gs = GS.Running;
-                titlee.radius = -1;
+                titleEnemy.radius = -1;
                 voidsize = 1;
                 Music = Game1.music;
                 MediaPlayer.Play(Music);
@@ -223,7 +223,7 @@ namespace EscapeGame {
             }
         }
         public static void resetVars() {
-            titleeHasScreamed = false;
+            titleEnemyHasScreamed = false;
             titletime = 3;
             deathtime = 0;
             voidsize = 0;
@@ -238,7 +238,7 @@ namespace EscapeGame {
             level = new Level();
             rand = new Random();
             player = new Player();
-            titlee = new EnemyGround(-40, 256);
+            titleEnemy = new EnemyGround(-40, 256);
             name = "";
             chr = 0;
             MediaPlayer.Stop();

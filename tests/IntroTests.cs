@@ -33,7 +33,7 @@ namespace EscapeGame.Tests
                 Up(Keys.Space));
             Assert.InRange(skippedAt, 4, 4.1);
             Assert.Equal(1, GM.voidsize);
-            Assert.Equal(-1, GM.titlee.radius);
+            Assert.Equal(-1, GM.titleEnemy.radius);
         }
     }
 }

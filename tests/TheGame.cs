@@ -113,7 +113,7 @@ namespace EscapeGame.Tests
             GM.resetVars();
             GM.rand = new Random(1);
             GM.gs = GS.Running;
-            GM.titlee.radius = -1;
+            GM.titleEnemy.radius = -1;
             GM.voidsize = 1;
             GM.player.pos.X = 344;
         });
