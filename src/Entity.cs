@@ -23,35 +23,35 @@ namespace EscapeGame
         /// </summary>
         public void fixVertColl()
         {
-            int temp;
+            int blockId;
 
             if (GM.level.tiles[(int)Math.Floor(pos.X / 32), (int)Math.Floor(pos.Y / 32)].type == TT.Solid
                 || GM.level.tiles[(int)Math.Floor((pos.X + 0x1f) / 32), (int)Math.Floor(pos.Y / 32)].type == TT.Solid)  // Top
             {
                 // The block struck by the head: ids 10–14 set mustache to 1–5, id 7 adds 1000
                 // points. Either becomes id 8 so it pays once.
-                temp = GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
+                blockId = GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
                   
-                if (temp >= 10 && temp <= 14)
+                if (blockId >= 10 && blockId <= 14)
                 { 
-                    GM.player.mustache = temp - 9;
+                    GM.player.mustache = blockId - 9;
                     GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id = 8;
                     GM.player.canDash = false;
                     GM.playHit(1);
                 }
-                if (temp == 7)
+                if (blockId == 7)
                 { GM.score += 1000; GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id = 8;  GM.playHit(0); }
 
-                temp = GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
+                blockId = GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
 
-                if (temp >= 10 && temp <= 14)
+                if (blockId >= 10 && blockId <= 14)
                 {
-                    GM.player.mustache = temp - 9;
+                    GM.player.mustache = blockId - 9;
                     GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id = 8;
                     GM.player.canDash = false;
                     GM.playHit(1);
                 }
-                if (temp == 7)
+                if (blockId == 7)
                 { GM.score += 1000; GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id = 8; GM.playHit(0); }
 
                 vel.Y = 0;
@@ -69,15 +69,15 @@ namespace EscapeGame
                 if (GM.player.landpos == landpos && GM.player.vel.Y > 10) GM.player.smoke.frame = 0;
                 vel.Y = 0;
             }
-            Tile gu = GM.level.tiles[(int)Math.Floor(pos.X / 32), (int)Math.Floor((pos.Y + 0x1f) / 32)], at
+            Tile underLeft = GM.level.tiles[(int)Math.Floor(pos.X / 32), (int)Math.Floor((pos.Y + 0x1f) / 32)], underRight
                 = GM.level.tiles[(int)Math.Floor((pos.X + 0x1f) / 32), (int)Math.Floor((pos.Y + 0x1f) / 32)];
 
             // One-way platform: land only if this step moved the feet into a new row. At pos.Y 66
             // with vel.Y 8, the row goes from 2 to 3, so it lands. Jumping up through the platform
             // never snaps.
-            if ((gu.type == TT.Platform 
+            if ((underLeft.type == TT.Platform 
                 && (int)Math.Floor((pos.Y + 0x1f) / 32) > (int)Math.Floor((pos.Y - vel.Y + 0x1f) / 32))
-                || (at.type == TT.Platform
+                || (underRight.type == TT.Platform
                 && (int)Math.Floor((pos.Y + 0x1f) / 32) > (int)Math.Floor((pos.Y - vel.Y + 0x1f) / 32)))
             {
                 isOnGround = true;
@@ -87,7 +87,7 @@ namespace EscapeGame
                 vel.Y = 0;
             }
             // Both tiles under the feet empty means walking off a ledge starts a fall.
-            if ((int)GM.level.tiles[(int)Math.Floor(pos.X / 32), (int)Math.Floor((pos.Y + 32) / 32)].type == 0
+            if (GM.level.tiles[(int)Math.Floor(pos.X / 32), (int)Math.Floor((pos.Y + 32) / 32)].type == TT.Air
                 && GM.level.tiles[(int)Math.Floor((pos.X + 0x1f) / 32), (int)Math.Floor((pos.Y + 32) / 32)].type == TT.Air)
                 isOnGround = false;
         }
