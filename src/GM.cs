@@ -31,7 +31,6 @@ namespace EscapeGame {
         public static Player player;
         public static Level level;
         public static EnemyGround titleEnemy;
-        public static Song Music;
         public static Boolean startMusic;
         public static SoundEffectInstance death,step,hit;
         public static void init(Game1 game) {
@@ -187,8 +186,7 @@ namespace EscapeGame {
             if (titletime > 12 && titletime <= 13) {
                 voidsize = (float)titletime - 12;
                 if (startMusic) {
-                    Music = Game1.music;
-                    MediaPlayer.Play(Music);
+                    MediaPlayer.Play(Game1.music);
                     MediaPlayer.IsRepeating = true;
                     MediaPlayer.Volume = .5f;
                     startMusic = false;
@@ -216,8 +214,7 @@ namespace EscapeGame {
                 gs = GS.Running;
                 titleEnemy.radius = -1;
                 voidsize = 1;
-                Music = Game1.music;
-                MediaPlayer.Play(Music);
+                MediaPlayer.Play(Game1.music);
                 MediaPlayer.IsRepeating = true;
                 MediaPlayer.Volume = .5f;
             }
@@ -230,8 +227,7 @@ namespace EscapeGame {
             enemies = new List<Enemy>();
             delete = new List<int>();
             score = 0;
-            float[] temp = {0,0,0,0};
-            bgOff = temp;
+            bgOff = new float[] {0,0,0,0};
             canStep = true;
             gs = GS.Menu;
             gravity = 0;
@@ -245,36 +241,35 @@ namespace EscapeGame {
             startMusic = true;
         }
         public static void insertScore(String n, int s) {
-            String[] name = new String[10];
-            int[] score = new int[10];
-            String temp;
+            String[] names = new String[10];
+            int[] scores = new int[10];
+            String line;
             // Each of the first ten lines must read name:number; the number is parsed as a double
             // and truncated.
             using (StreamReader sr = new StreamReader("Content/hiscores.txt")) {
-                temp = "";
                 for (int i = 0; i < 10; i++) {
-                    temp = sr.ReadLine();
-                    name[i] = temp.Split(':')[0];
-                    score[i] = (int)Double.Parse(temp.Split(':')[1]);
+                    line = sr.ReadLine();
+                    names[i] = line.Split(':')[0];
+                    scores[i] = (int)Double.Parse(line.Split(':')[1]);
                 }
             }
             for (int i = 0; i < 10; i++) {
                 // The first slot with a lower score takes the new entry and the entries below it
                 // move down by one, dropping the tenth.
-                if (s > score[i]) {
+                if (s > scores[i]) {
                     if (i != 9) {
                         for (int j = 9; j > i; j--) {
-                            score[j] = score[j - 1];
-                            name[j] = name[j - 1];
+                            scores[j] = scores[j - 1];
+                            names[j] = names[j - 1];
                         }
                     }
-                    score[i] = s;
-                    name[i] = n;
+                    scores[i] = s;
+                    names[i] = n;
                     break;
                 }
             }
             using (StreamWriter outputFile = new StreamWriter("Content/hiscores.txt")) {
-                for (int i = 0; i < 10; i++) outputFile.WriteLine(name[i] + ":" + score[i]);
+                for (int i = 0; i < 10; i++) outputFile.WriteLine(names[i] + ":" + scores[i]);
                 outputFile.WriteLine(n + ":" + s);
             }
         }
