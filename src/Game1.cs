@@ -131,12 +131,12 @@ namespace EscapeGame
                     {
                         // Pads with a space per missing letter so the brackets keep their place.
                         // With chr 1, two spaces are added.
-                        string act = GM.name;
+                        string initials = GM.name;
                         if (GM.chr < 3)
                             for (int i = 0; i < 3 - GM.chr; i++)
-                                act += " ";
-                        spriteBatch.DrawString(debug, "Initials: < " + act + " >",
-                            new Vector2(400 - debug.MeasureString("Initials: < " + act + " >").X / 2, 270), Color.FromNonPremultiplied(255, 255, 255, 255 - (int)((GM.deathtime - 2) * 255)));
+                                initials += " ";
+                        spriteBatch.DrawString(debug, "Initials: < " + initials + " >",
+                            new Vector2(400 - debug.MeasureString("Initials: < " + initials + " >").X / 2, 270), Color.FromNonPremultiplied(255, 255, 255, 255 - (int)((GM.deathtime - 2) * 255)));
                     }
                     // The prompt appears only once all three initials are in.
                     if (GM.chr == 3)

@@ -20,17 +20,17 @@ namespace EscapeGame
         public string update()
         {
             kCurrent = Keyboard.GetState();
-            string act = "";
-            foreach (Keys k in Enum.GetValues(typeof(Microsoft.Xna.Framework.Input.Keys)))
+            string letters = "";
+            foreach (Keys k in Enum.GetValues(typeof(Keys)))
             {
-                // Keys values 65–90 are A–Z and match ASCII capitals, so the cast gives the
-                // letter. A key counts on release, so a held key gives one letter.
-                if (IsTriggered(k) && ((int)k >= 65 && (int)k <= 90))
-                    act += (char)k;
+                // Keys values A to Z match ASCII capitals, so the cast gives the letter. A key
+                // counts on release, so a held key gives one letter.
+                if (IsTriggered(k) && (k >= Keys.A && k <= Keys.Z))
+                    letters += (char)k;
             }
             // Call once per frame. A second call in the same frame would see no releases.
             kPrevious = kCurrent;
-            return act;
+            return letters;
         }
 
         private bool IsTriggered(Keys key)
