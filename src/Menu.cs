@@ -25,30 +25,30 @@ namespace EscapeGame
             buttons = new Button[3];
             buttons[0].pos = new Vector2(50f, 270f);
             buttons[0].which = 0;
-            buttons[0].that = 0;
+            buttons[0].hover = 0;
 
             buttons[1].pos = new Vector2(308f, 270f);
             buttons[1].which = 1;
-            buttons[1].that = 0;
+            buttons[1].hover = 0;
 
             buttons[2].pos = new Vector2(566f, 270f);
             buttons[2].which = 2;
-            buttons[2].that = 0;
+            buttons[2].hover = 0;
         }
         public static void update(GameTime gt)
         {
             buttonPress[0] = Mouse.GetState();
             for (int i = 0; i < 3; i++)
             {
-                Vector2 mousepos = new Vector2((float)Mouse.GetState().X, (float)Mouse.GetState().Y);
+                Vector2 mousepos = new Vector2(Mouse.GetState().X, Mouse.GetState().Y);
                 // Each button is a 184 by 184 square, inclusive at both edges.
                 if (mousepos.X >= buttons[i].pos.X && mousepos.Y >= buttons[i].pos.Y && mousepos.X <= buttons[i].pos.X + 184 && mousepos.Y <= buttons[i].pos.Y + 184)
                 {
-                    buttons[i].that = 1; //mouse over
+                    buttons[i].hover = 1; //mouse over
                 }
                 else
                 {
-                    buttons[i].that = 0;
+                    buttons[i].hover = 0;
                 }
             }
             // A click counts when the button is released after being pressed on the previous
@@ -70,7 +70,7 @@ namespace EscapeGame
                 for (int i = 0; i < 11; i++)
                 {
                     s = sr.ReadLine();
-                    p = (s).Split(':');
+                    p = s.Split(':');
                     scores[0, i] = p[0];
                     scores[1, i] = p[1];
                 }
@@ -96,7 +96,7 @@ namespace EscapeGame
                 sb.DrawString(Game1.debug, "Last attempt (" + scores[0, 10] + "): " + scores[1,10], new Vector2(250, 235), Color.FromNonPremultiplied(255, 255, 255, alpha));
             }
             for (int i = 0; i < 3; i++)
-                sb.Draw(Game1.buttons, buttons[i].pos, new Rectangle(184 * buttons[i].which, 184 * buttons[i].that, 184, 184), Color.FromNonPremultiplied(255, 255, 255, alpha));
+                sb.Draw(Game1.buttons, buttons[i].pos, new Rectangle(184 * buttons[i].which, 184 * buttons[i].hover, 184, 184), Color.FromNonPremultiplied(255, 255, 255, alpha));
         }
         public static void onClick()
         {
@@ -104,19 +104,19 @@ namespace EscapeGame
             {
                 // Space starts the game from any button, since this check ignores hover; the
                 // hovered button is then not clicked as well.
-                if (buttons[i].which == 0 && buttons[i].that == 1 || Keyboard.GetState().IsKeyDown(Keys.Space))
+                if (buttons[i].which == 0 && buttons[i].hover == 1 || Keyboard.GetState().IsKeyDown(Keys.Space))
                 {
                     GM.gs = GS.Title;
                     return;
                 }
-                if (buttons[i].which == 1 && buttons[i].that == 1)
+                if (buttons[i].which == 1 && buttons[i].hover == 1)
                 {
                     // The scores are re-read every time the view is switched, including when it is
                     // hidden.
                     drawScores = !drawScores;
                     reloadScores();
                 }
-                if (buttons[i].which == 2 && buttons[i].that == 1)
+                if (buttons[i].which == 2 && buttons[i].hover == 1)
                     game.Exit();
             }
         }
@@ -124,7 +124,7 @@ namespace EscapeGame
         {
             public Vector2 pos;
             public int which;
-            public int that;
+            public int hover;
         }
     }
 }
