@@ -114,7 +114,7 @@ namespace EscapeGame
             GM.draw(spriteBatch);
             if (GM.gs == GS.Running || GM.gs == GS.Paused)
             {
-                if (GM.player.isAlive == true)
+                if (GM.player.isAlive)
                 {
                     // While alive the score sits top-left. After death it is redrawn centred
                     // below.

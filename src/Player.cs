@@ -102,7 +102,7 @@ namespace EscapeGame
                         // The orbit is an ellipse centred 48 px right of the camera edge at Y 240,
                         // 64 px wide per unit of radius and 200 px tall. The spiral shrinks by
                         // 0.004 of radius each frame.
-                        pos = new Vector2((float)(radius * 64) * (float)Math.Cos(angle * Math.PI / 180f) + 48 + GM.level.camOff, (float)(radius * 200) * (float)Math.Sin(angle * Math.PI / 180f) + 240f);
+                        pos = new Vector2(radius * 64 * (float)Math.Cos(angle * Math.PI / 180f) + 48 + GM.level.camOff, radius * 200 * (float)Math.Sin(angle * Math.PI / 180f) + 240f);
                         isRotating = true;
                     }
                     pos += vel;
