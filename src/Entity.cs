@@ -29,8 +29,9 @@ namespace EscapeGame
                 || GM.level.tiles[(int)Math.Floor((pos.X + 0x1f) / 32), (int)Math.Floor(pos.Y / 32)].type == TT.Solid)  // Top
             {
                 // The block struck by the head: ids 10–14 set mustache to 1–5, id 7 adds 1000
-                // points. Either becomes id 8 so it pays once.
-                blockId = GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
+                // points. Either becomes id 8 so it pays once. Only the player's head strikes
+                // blocks; an enemy's is just stopped.
+                blockId = this != GM.player ? -1 : GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
                   
                 if (blockId >= 10 && blockId <= 14)
                 { 
@@ -42,7 +43,7 @@ namespace EscapeGame
                 if (blockId == 7)
                 { GM.score += 1000; GM.level.tiles[(int)Math.Floor(GM.player.pos.X / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id = 8;  GM.playHit(0); }
 
-                blockId = GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
+                blockId = this != GM.player ? -1 : GM.level.tiles[(int)Math.Floor((GM.player.pos.X + 0x1f) / 32), (int)Math.Floor(GM.player.pos.Y / 32)].id;
 
                 if (blockId >= 10 && blockId <= 14)
                 {

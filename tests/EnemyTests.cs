@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 using static EscapeGame.Tests.TheGame;
 
@@ -73,6 +75,31 @@ namespace EscapeGame.Tests
             Assert.Equal(-5, knockX);
             Assert.Equal(-5, knockY);
             Assert.Equal(0, mustacheAfter);
+        }
+
+        [Fact]
+        public void AnEnemysHeadMeetingATileWhileThePlayerLiesDeadBelowTheScreenLeavesTheScoreToBeSaved()
+        {
+            File.WriteAllLines("Content/hiscores.txt", Enumerable.Repeat("AAA:900", 11));
+            Enemy enemy = null;
+            float playerY = 0, enemyY = 0;
+            Play(900, Running(), NoFloor(), () => !GM.player.isAlive, Do(() =>
+                {
+                    GM.score = 950;
+                    GM.level.tiles[12, 6] = new Tile(6, TT.Solid);
+                    GM.level.tiles[13, 6] = new Tile(6, TT.Solid);
+                    enemy = new EnemyGround(12 * 32 + 8, 6 * 32 + 8);
+                    GM.enemies.Add(enemy);
+                }),
+                After(1), Do(() => { playerY = GM.player.pos.Y; enemyY = enemy.pos.Y; }),
+                () => GM.deathtime >= 2,
+                Down(Keys.Space), Up(Keys.Space),
+                Down(Keys.X), Up(Keys.X), Down(Keys.Y), Up(Keys.Y), Down(Keys.Z), Up(Keys.Z),
+                Down(Keys.Space), Up(Keys.Space),
+                () => GM.gs == GS.Menu);
+            Assert.True(playerY > 480);
+            Assert.Equal(224, enemyY);
+            Assert.Equal("XYZ:950", File.ReadAllLines("Content/hiscores.txt")[0]);
         }
     
         [Fact]
