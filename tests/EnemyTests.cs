@@ -80,7 +80,7 @@ namespace EscapeGame.Tests
         [Fact]
         public void AnEnemysHeadMeetingATileWhileThePlayerLiesDeadBelowTheScreenLeavesTheScoreToBeSaved()
         {
-            File.WriteAllLines("Content/hiscores.txt", Enumerable.Repeat("AAA:900", 11));
+            File.WriteAllLines(HighScoreTests.Scores, Enumerable.Repeat("AAA:900", 11));
             Enemy enemy = null;
             float playerY = 0, enemyY = 0;
             Play(900, Running(), NoFloor(), () => !GM.player.isAlive, Do(() =>
@@ -99,7 +99,7 @@ namespace EscapeGame.Tests
                 () => GM.gs == GS.Menu);
             Assert.True(playerY > 480);
             Assert.Equal(224, enemyY);
-            Assert.Equal("XYZ:950", File.ReadAllLines("Content/hiscores.txt")[0]);
+            Assert.Equal("XYZ:950", File.ReadAllLines(HighScoreTests.Scores)[0]);
         }
     
         [Fact]

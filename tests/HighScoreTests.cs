@@ -8,7 +8,7 @@ namespace EscapeGame.Tests
 {
     public class HighScoreTests
     {
-        const string Scores = "Content/hiscores.txt";
+        internal const string Scores = "Content/hiscores.txt";
 
         static void Table(params string[] lines) => File.WriteAllLines(Scores, lines);
 
